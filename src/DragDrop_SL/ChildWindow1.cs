@@ -40,7 +40,7 @@ namespace DragDrop_SL {
         private void OnDropInfo(object sender, DragDropEventArgs e) {
             FrameworkElement destination = e.Options.Destination;
             if (e.Options.Status == DragStatus.DropComplete && destination is ListBox) {
-                var destinationListBox = e.Options.Destination as ListBox;
+                var destinationListBox = destination as ListBox;
                 System.Collections.IList destinationCollection = destinationListBox.ItemsSource as System.Collections.IList;
                 var items = e.Options.Payload as List<DataItem>;
                 foreach (var item in items) {
