@@ -63,8 +63,8 @@ namespace DragDrop_SL {
             }
 
             if (e.Options.Status == DragStatus.DragQuery) {
-                FrameworkElement target = e.Options.Source;
-                var listBox = target.FindItemsConrolParent() as ListBox;
+                FrameworkElement source = e.Options.Source;
+                var listBox = source.FindItemsConrolParent() as ListBox;
                 List<DataItem> selectedItems = new List<DataItem>();
                 foreach (var item in listBox.SelectedItems) {
                     selectedItems.Add(item as DataItem);
